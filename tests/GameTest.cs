@@ -10,10 +10,16 @@ game.Generate(1, MazeType.DFS);
 var tiles = game.GetTiles().ToList();
 for (int level = 1; level <= 3; level++)
 {
-    if (level > 1) game.ContinueLevel(5, 4);
+    if (level > 1)
+    {
+        game.ContinueLevel(5, 4);
+    }
     game.Start();
     game.Solve();
-    while (game.Running) game.MoveToFinish();
+    while (game.Running)
+    {
+        game.MoveToFinish();
+    }
 }
 int failed = new[]
 {
